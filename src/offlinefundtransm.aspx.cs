@@ -16,8 +16,6 @@ using FT.TradingBL;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Security.Cryptography;
 using System.Text;
-using Microsoft.Practices.EnterpriseLibrary.Data.Sql;
-using Microsoft.Practices.EnterpriseLibrary.Data.Oracle;
 using System.Data.Common;
 using FTWebControl;
 using System.Security.Authentication;
@@ -26,7 +24,7 @@ public partial class OfflineFundTrans : FT.BasePage, System.Web.SessionState.IRe
     #region DECLARATIONS
 
     protected HtmlHead Head1;
-    protected ASP.usercontrols_popupheader_ascx PopupHeader1;
+    protected UserControl PopupHeader1;
     protected FTWebLiteral userid;
     protected HtmlInputText txtClientID;
     protected FTWebLiteral lblparam1;
@@ -59,7 +57,7 @@ public partial class OfflineFundTrans : FT.BasePage, System.Web.SessionState.IRe
     string strClientIP = string.Empty;
     string strClientMACAdress = string.Empty;
     string OFFLINE_FUND_TRANS_URL = "OfflineFundTrans.aspx";
-    string OFFLINE_FUND_TRANS_LBS_URL = "LBS/OfflineFundTransm.aspx";
+    string OFFLINE_FUND_TRANS_LBS_URL = "LBS/OfflineFundTransM.aspx";
     string OFFLINE_FUND_TRANS_TABLET_URL = "Tablet/OfflineFundTransTablet.aspx";
 
     protected string strCSS = string.Empty;

@@ -8,7 +8,6 @@ using System.Web.UI.HtmlControls;
 using FTWebControl;
 using FT;
 using FT.LogAndTrace;
-using FT.CommonBL;
 using System.Text;
 using FT.GenericBL;
 using FT.LBSBL;
