@@ -27,11 +27,14 @@ SQL
     nohup fastcgi-mono-server4 /applications=/:$SITE /socket=tcp:127.0.0.1:9101 > /tmp/odinweb-mono.log 2>&1 &
     nginx -p "$PWD/" -c nginx.conf
     for i in $(seq 120); do
-        curl -fs -o /dev/null "http://127.0.0.1:8080/LBS/OfflineFundTransM.aspx?rid=1" && return
+        curl -fs -o /dev/null "http://127.0.0.1:8080/LBS/OfflineFundTransM.aspx?rid=1" && break
         sleep 1
     done
-    echo "the site did not answer; see /tmp/odinweb-mono.log" >&2
-    exit 1
+    # ASP.NET compiles a page at its first request; one page at a time, as two OfflineFundTrans classes
+    # compiled at once can clash under Mono (CS0433).
+    for PAGE in OfflineFundTrans.aspx Tablet/OfflineFundTransTablet.aspx; do
+        curl -fsS -o /dev/null "http://127.0.0.1:8080/$PAGE"
+    done
 }
 
 case "${1:-}" in
