@@ -32,16 +32,19 @@ public class OfflineFundTransPageTests
     }
 
     /// <summary>
-    /// The query string that the redirect to the payment gateway carries, decrypted with the page's key.
+    /// The query string that the redirect to the payment gateway carries (salt, IV, cipher text, HMAC), its HMAC checked
+    /// and decrypted with the keys that PBKDF2 derives from the page's key and the salt.
     /// </summary>
     private static string DecryptRedirect(HttpResponseMessage objResponse)
     {
         string strLocation = objResponse.Headers.Location!.OriginalString;
         Assert.StartsWith("/PaymentGateway/SendData.aspx?request=", strLocation);
         byte[] bytData = Convert.FromBase64String(WebUtility.UrlDecode(strLocation.Split("request=")[1]));
+        byte[] bytKeys = Rfc2898DeriveBytes.Pbkdf2("QUERY_STRING_KEY_PLACEHOLDER", bytData[..16], 100000, HashAlgorithmName.SHA256, 64);
+        Assert.Equal(HMACSHA256.HashData(bytKeys[32..], bytData[..^32]), bytData[^32..]);
         using Aes objAes = Aes.Create();
-        objAes.Key = SHA256.HashData(Encoding.UTF8.GetBytes("QUERY_STRING_KEY_PLACEHOLDER"));
-        return Encoding.UTF8.GetString(objAes.DecryptCbc(bytData[16..], bytData[..16]));
+        objAes.Key = bytKeys[..32];
+        return Encoding.UTF8.GetString(objAes.DecryptCbc(bytData[32..^32], bytData[16..32]));
     }
 
     [Fact]

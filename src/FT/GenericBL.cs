@@ -175,8 +175,9 @@ namespace FT.GenericBL
     public static class CryptoQueryStringHandler
     {
         /// <summary>
-        /// Joins the pairs as name=value&amp;..., encrypts them with AES (the key is the SHA-256 of
-        /// strKey, a random IV stands before the cipher text) and answers "request=" and the Base64, URL-encoded.
+        /// Joins the pairs as name=value&amp;..., encrypts them with AES and answers "request=" and the Base64, URL-encoded,
+        /// of a random salt, a random IV, the cipher text and the HMAC-SHA256 of those three. The AES key and then the
+        /// HMAC key are the first 64 bytes that PBKDF2 (SHA-256, 100000 iterations) derives from strKey and the salt.
         /// </summary>
         public static string EncryptQueryStrings(NameValueCollection nvcQueryStrings, string strKey)
         {
@@ -187,14 +188,18 @@ namespace FT.GenericBL
             }
 
             using (Aes objAes = Aes.Create())
-            using (SHA256 objSHA256 = SHA256.Create())
+            using (Rfc2898DeriveBytes objPBKDF2 = new Rfc2898DeriveBytes(strKey, 16, 100000, HashAlgorithmName.SHA256))
+            using (HMACSHA256 objHMAC = new HMACSHA256())
             {
-                objAes.Key = objSHA256.ComputeHash(Encoding.UTF8.GetBytes(strKey));
+                objAes.Key = objPBKDF2.GetBytes(32);
+                objHMAC.Key = objPBKDF2.GetBytes(32);
                 byte[] bytPlain = Encoding.UTF8.GetBytes(sbQueryString.ToString());
                 byte[] bytCipher = objAes.CreateEncryptor().TransformFinalBlock(bytPlain, 0, bytPlain.Length);
-                byte[] bytResult = new byte[objAes.IV.Length + bytCipher.Length];
-                objAes.IV.CopyTo(bytResult, 0);
-                bytCipher.CopyTo(bytResult, objAes.IV.Length);
+                byte[] bytResult = new byte[objPBKDF2.Salt.Length + objAes.IV.Length + bytCipher.Length + objHMAC.HashSize / 8];
+                objPBKDF2.Salt.CopyTo(bytResult, 0);
+                objAes.IV.CopyTo(bytResult, objPBKDF2.Salt.Length);
+                bytCipher.CopyTo(bytResult, objPBKDF2.Salt.Length + objAes.IV.Length);
+                objHMAC.ComputeHash(bytResult, 0, bytResult.Length - objHMAC.HashSize / 8).CopyTo(bytResult, bytResult.Length - objHMAC.HashSize / 8);
                 return "request=" + HttpUtility.UrlEncode(Convert.ToBase64String(bytResult));
             }
         }
