@@ -4,7 +4,7 @@
 # ./run.sh stop: stops the site.   ./run.sh test: starts, runs the tests, stops.
 set -euo pipefail
 cd "$(dirname "$0")"
-SITE=$PWD/src/OdinWebCommon_2024-11-27_11-37-53
+SITE=$PWD/src/OdinWebCommon
 
 stop() {
     nginx -p "$PWD/" -c nginx.conf -s quit 2>/dev/null || true
