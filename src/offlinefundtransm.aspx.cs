@@ -285,7 +285,7 @@ public partial class OfflineFundTrans : FT.BasePage, System.Web.SessionState.IRe
                 strGroupId = strGroupId.Trim();
                 strClientIP = CommonMethods.GetClientIpAddress(Page);
 
-                if (strMsg == string.Empty && strMsg == string.Empty && rfvClientID.IsValid && revClientID.IsValid && csvForgotPwd.IsValid)
+                if (strMsg == string.Empty && rfvClientID.IsValid && revClientID.IsValid && csvForgotPwd.IsValid)
                 {
                     FT.UserBL.User user = new FT.UserBL.User(strUserId, strGroupId);
 
@@ -307,7 +307,7 @@ public partial class OfflineFundTrans : FT.BasePage, System.Web.SessionState.IRe
 
                             strXMLFormat = XMLGenerator(authUser, strRetSessionId);
                             XElement objXMLElement = XElement.Parse(strXMLFormat);
-                            if (objXMLElement.Element("Code").Value == "10000".ToString())
+                            if (objXMLElement.Element("Code").Value == "10000")
                             {
                                 strTargetURL = strActualpath + "PaymentGateway/SendData.aspx";
 
@@ -374,8 +374,7 @@ public partial class OfflineFundTrans : FT.BasePage, System.Web.SessionState.IRe
             if (dbWebAdmin == null)
                 dbWebAdmin = DatabaseFactory.CreateDatabase(strWAConn, true);
 
-            object strDBGroupId = dbWebAdmin.ExecuteScalar("stp_GetGroupId", (object)strUserId);
-            strGroupId = Convert.ToString(strDBGroupId);
+            strGroupId = Convert.ToString(dbWebAdmin.ExecuteScalar("stp_GetGroupId", strUserId));
         }
         catch (Exception exp)
         {
@@ -459,7 +458,7 @@ public partial class OfflineFundTrans : FT.BasePage, System.Web.SessionState.IRe
         try
         {
             Database dbOCPROFILE = DatabaseFactory.CreateDatabase(objUser.UserInfo.OCProfileDBConString, true);
-            dbOCPROFILE.ExecuteNonQuery("stp_ODINXPlazaInsert", (object)objUser.UserId, (object)strRetSessionId,(object)"");
+            dbOCPROFILE.ExecuteNonQuery("stp_ODINXPlazaInsert", objUser.UserId, strRetSessionId,"");
             
         }
         catch (Exception exp)
@@ -473,7 +472,7 @@ public partial class OfflineFundTrans : FT.BasePage, System.Web.SessionState.IRe
         try
         {
             Database dbWebAdmin = DatabaseFactory.CreateDatabase(GenericConfigManager.WEBADMIN_CONN_STRING, true);
-            dbWebAdmin.ExecuteNonQuery("stp_WAInsertDietSession", (object)objUser.UserId, (object)strRetSessionId,(object)objUser.GroupId);
+            dbWebAdmin.ExecuteNonQuery("stp_WAInsertDietSession", objUser.UserId, strRetSessionId,objUser.GroupId);
            
             strStatusCode = "10000";
         }

@@ -67,7 +67,7 @@ namespace FT.GenericBL
         {
             try
             {
-                object objValue = DatabaseFactory.CreateDatabase(GenericConfigManager.WEBADMIN_CONN_STRING, true).ExecuteScalar(strProcedureName, (object)strKey);
+                object objValue = DatabaseFactory.CreateDatabase(GenericConfigManager.WEBADMIN_CONN_STRING, true).ExecuteScalar(strProcedureName, strKey);
                 return objValue == null || objValue == DBNull.Value ? strKey : objValue.ToString();
             }
             catch (Exception ex)

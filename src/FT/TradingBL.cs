@@ -109,7 +109,7 @@ namespace FT.TradingBL
         /// </summary>
         public static string GetGroupId(string strUserId, string strConnectionString, Database dbOCProfile)
         {
-            return Convert.ToString((dbOCProfile ?? DatabaseFactory.CreateDatabase(strConnectionString, true)).ExecuteScalar("stp_GetProfileGroupId", (object)strUserId));
+            return Convert.ToString((dbOCProfile ?? DatabaseFactory.CreateDatabase(strConnectionString, true)).ExecuteScalar("stp_GetProfileGroupId", strUserId));
         }
     }
 }
