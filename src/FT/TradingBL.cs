@@ -95,11 +95,11 @@ namespace FT.TradingBL
         /// <summary>
         /// The user of the group, with the profile codes.
         /// </summary>
-        public User(string strUserId, string strGroupId, bool bFlag1, bool bFlag2)
+        public User(string strUserId, string strGroupId, bool bSingleInterfaceStatus, bool bFlag2)
         {
             UserId = strUserId;
             GroupId = strGroupId;
-            UserInfo = new UserInfo(strUserId, strGroupId, bFlag1, null);
+            UserInfo = new UserInfo(strUserId, strGroupId, bSingleInterfaceStatus, null);
             UserCode = Convert.ToString(UserInfo.drProfile["sUserCode"]);
             GroupCode = Convert.ToString(UserInfo.drProfile["sGroupCode"]);
         }

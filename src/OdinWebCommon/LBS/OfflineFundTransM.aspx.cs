@@ -37,7 +37,7 @@ public partial class OfflineFundTrans : BasePage
     /// <returns>
     /// If the upload succeeded then return true else false.
     /// </returns>
-    private bool CheckForgotPassword()
+    private bool UploadClientData()
     {
         string strMethodName = string.Empty;
 
@@ -109,7 +109,7 @@ public partial class OfflineFundTrans : BasePage
             strMethodName = System.Reflection.MethodBase.GetCurrentMethod().Name;
             FT.LogAndTrace.Logger.LogMethodEntry(ModuleName, PageName, strMethodName, GlobalUserName, GlobalSessionId);
 
-            CheckForgotPassword();
+            UploadClientData();
 
             FT.LogAndTrace.Logger.LogMethodExit(ModuleName, PageName, strMethodName, GlobalUserName, GlobalSessionId);
         }
